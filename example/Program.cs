@@ -5,6 +5,7 @@ using System.Linq;
 using Activities.CreateTelegramButtons;
 using Activities.QRCodeReader;
 using Activities.QRGenerator;
+using Activities.SendTelegramMessageWithButtons;
 
 class Program
 {
@@ -36,9 +37,24 @@ class Program
                     Console.WriteLine(string.Join(" | ", row.Select(b => b.Text)));
                 error = buttons.Error;
                 break;
+            case "send" when args.Length >= 7:
+                var keyboard = new CreateTelegramButtons { CountInLine = int.Parse(args[5]), ButtonsName = args.Skip(6).ToList() };
+                keyboard.Execute(null);
+                var send = new SendTelegramMessageWithButtons
+                {
+                    Token = args[1],
+                    ChatId = long.Parse(args[2]),
+                    ReplyMessageId = int.Parse(args[3]),
+                    Message = args[4],
+                    ReplyKeyboard = keyboard.KeyboardButton
+                };
+                send.Execute(null);
+                error = keyboard.Error ?? send.Error;
+                break;
             default:
                 Console.Error.WriteLine("usage: qr-generate <savePath> <text> [<width> <height>]\n" +
-                    "       qr-read <path>\n       buttons <countInLine> <name>...");
+                    "       qr-read <path>\n       buttons <countInLine> <name>...\n" +
+                    "       send <token> <chatId> <replyMessageId> <message> <countInLine> <name>...");
                 return 2;
         }
         if (error == null)

@@ -30,7 +30,7 @@ namespace Activities.SendTelegramMessageWithButtons
         public long ChatId { get; set; }
 
         /// <summary>
-        /// Left unset, this stays 0 and is still passed as replyToMessageId.
+        /// Left unset, this stays 0 and is still passed as replyParameters.
         /// </summary>
         [ScreenName("Ответ на сообщение")]
         [Description("Нужно указать messageId, на который требуется ответить")]
@@ -57,7 +57,7 @@ namespace Activities.SendTelegramMessageWithButtons
                     OneTimeKeyboard = true
                 };
 
-                SendMessage(ChatId, Message, keyboardButton, ReplyMessageId, Token);
+                SendMessage(ChatId, Message, keyboardButton, ReplyMessageId, Token).GetAwaiter().GetResult();
             }
             catch(System.Exception ex)
             {
@@ -72,12 +72,13 @@ namespace Activities.SendTelegramMessageWithButtons
         {
             // A new client is built from Token on every call; nothing is shared between
             // executions.
-            var bot = new TelegramBotClient(Token);
-            await bot.SendTextMessageAsync(ChatId, Message, replyMarkup: keyboardButton,
-                replyToMessageId: ReplyMessageId);
+            var bot = new TelegramBotClient(new TelegramBotClientOptions(Token,
+                System.Environment.GetEnvironmentVariable("TELEGRAM_BOT_API_URL")));
+            await bot.SendMessage(ChatId, Message, replyMarkup: keyboardButton,
+                replyParameters: ReplyMessageId);
             
             // Runs only after the send has completed, so the client is closed once per message.
-            await bot.CloseAsync();
+            await bot.Close();
         }
     }
 }
