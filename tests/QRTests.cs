@@ -8,6 +8,13 @@ public class QRTests
 {
     static string TempPng() => Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
 
+    static GetPixMasterToken Read(string path)
+    {
+        var reader = new GetPixMasterToken { QRCodePath = path };
+        reader.Execute(null);
+        return reader;
+    }
+
     [Fact]
     public void GeneratedCodeReadsBackTheSameText()
     {
@@ -16,8 +23,7 @@ public class QRTests
         generator.Execute(null);
         Assert.Null(generator.Error);
 
-        var reader = new GetPixMasterToken { QRCodePath = path };
-        reader.Execute(null);
+        var reader = Read(path);
         Assert.Null(reader.Error);
         Assert.Equal("Привет, мир", reader.Text);
     }
@@ -35,8 +41,7 @@ public class QRTests
     [Fact]
     public void MissingFileGivesError()
     {
-        var reader = new GetPixMasterToken { QRCodePath = TempPng() };
-        reader.Execute(null);
+        var reader = Read(TempPng());
         Assert.NotNull(reader.Error);
         Assert.Equal("", reader.Text);
     }
@@ -47,8 +52,7 @@ public class QRTests
         var path = TempPng();
         using (var blank = new Bitmap(100, 100))
             blank.Save(path);
-        var reader = new GetPixMasterToken { QRCodePath = path };
-        reader.Execute(null);
+        var reader = Read(path);
         Assert.Null(reader.Error);
         Assert.Equal("", reader.Text);
     }
