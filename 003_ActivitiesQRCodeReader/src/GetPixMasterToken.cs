@@ -34,8 +34,8 @@ namespace Activities.QRCodeReader
             {
                 var reader = new BarcodeReader();
                 // Image.FromFile throws on a missing or unreadable file, which lands in the catch
-                // block. The bitmap is never disposed, so the file stays locked until collected.
-                var bitmap = (Bitmap)Image.FromFile(QRCodePath);
+                // block. The bitmap is disposed when the try block ends, which releases the file.
+                using var bitmap = (Bitmap)Image.FromFile(QRCodePath);
                 // Decode returns null when no QR code is found; Text then keeps its previous value
                 // (empty by default) and Error stays unset, so callers must check Text for
                 // emptiness.

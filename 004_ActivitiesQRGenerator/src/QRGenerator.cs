@@ -56,7 +56,7 @@ namespace Activities.QRGenerator
                 // larger image.
                 var QRMatrix = QRWriter.encode(Text, BarcodeFormat.QR_CODE, _Width, _Height, hints);
                 var barcodeWriter = new BarcodeWriter();
-                var image = barcodeWriter.Write(QRMatrix);
+                using var image = barcodeWriter.Write(QRMatrix);
                 // The image format follows the writer's default, not the extension in SavePath, so
                 // the file contents may not match the chosen extension.
                 image.Save(SavePath);
