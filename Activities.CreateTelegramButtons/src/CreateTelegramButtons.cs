@@ -49,34 +49,34 @@ namespace Activities.CreateTelegramButtons
                 // partial row, 3 in all.
                 int count = ButtonsName.Count / CountInLine;
                 if (ButtonsName.Count % CountInLine > 0) count++;
-                var res = new KeyboardButton[count][];
-                int num = 0;
-                int inL = 0;
+                var rows = new KeyboardButton[count][];
+                int rowIndex = 0;
+                int inLine = 0;
                 int length = ButtonsName.Count;
                 var line = new KeyboardButton[CountInLine];
                 foreach (var item in ButtonsName)
                 {
                     // A full row is stored only when the next item arrives, so the last row is not
                     // stored here.
-                    if (inL == CountInLine)
+                    if (inLine == CountInLine)
                     {
-                        res[num] = line;
-                        num++; inL = 0;
-                        int l = CountInLine;
+                        rows[rowIndex] = line;
+                        rowIndex++; inLine = 0;
+                        int lineLength = CountInLine;
                         // length still counts the current item, so a row opened here is sized to
                         // the items that remain. With 5 buttons and 2 per row, the third row holds
                         // 1 button.
                         if (length < CountInLine)
-                            l = length;
-                        line = new KeyboardButton[l];
+                            lineLength = length;
+                        line = new KeyboardButton[lineLength];
                     }
-                    line[inL] = new KeyboardButton(item);
-                    inL++;
+                    line[inLine] = new KeyboardButton(item);
+                    inLine++;
                     if (ButtonsName.Last() == item)
-                        res[num] = line;
+                        rows[rowIndex] = line;
                     length--;
                 }
-                KeyboardButton = res;
+                KeyboardButton = rows;
             }
             catch (Exception ex)
             {

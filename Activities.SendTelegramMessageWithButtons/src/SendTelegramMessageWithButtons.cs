@@ -51,13 +51,13 @@ namespace Activities.SendTelegramMessageWithButtons
             try
             {
                 // The keyboard shrinks to fit its buttons and hides after the user presses one.
-                var keyboardButton = new ReplyKeyboardMarkup(ReplyKeyboard)
+                var keyboardMarkup = new ReplyKeyboardMarkup(ReplyKeyboard)
                 {
                     ResizeKeyboard = true,
                     OneTimeKeyboard = true
                 };
 
-                SendMessage(ChatId, Message, keyboardButton, ReplyMessageId, Token).GetAwaiter().GetResult();
+                SendMessage(ChatId, Message, keyboardMarkup, ReplyMessageId, Token).GetAwaiter().GetResult();
             }
             catch(System.Exception ex)
             {
@@ -67,14 +67,14 @@ namespace Activities.SendTelegramMessageWithButtons
             }
         }
 
-        private static async Task SendMessage(long ChatId, string Message, ReplyKeyboardMarkup keyboardButton,
+        private static async Task SendMessage(long ChatId, string Message, ReplyKeyboardMarkup keyboardMarkup,
             int ReplyMessageId, string Token)
         {
             // A new client is built from Token on every call; nothing is shared between
             // executions.
             var bot = new TelegramBotClient(new TelegramBotClientOptions(Token,
                 System.Environment.GetEnvironmentVariable("TELEGRAM_BOT_API_URL")));
-            await bot.SendMessage(ChatId, Message, replyMarkup: keyboardButton,
+            await bot.SendMessage(ChatId, Message, replyMarkup: keyboardMarkup,
                 replyParameters: ReplyMessageId);
             
             // Runs only after the send has completed, so the client is closed once per message.
