@@ -48,7 +48,7 @@ namespace Activities.QRCodeReader
             catch (Exception ex)
             {
                 // Only failures reach Error; a successful run leaves it null.
-                Error = "ErrorMessage:" + ex.Message.ToString() + "\n\nErrorSource" + ex.Source; //Сообщение об ошибке
+                Error = "ErrorMessage:" + ex.Message + "\n\nErrorSource" + ex.Source; //Сообщение об ошибке
             }
         }
     }

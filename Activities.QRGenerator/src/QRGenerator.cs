@@ -65,7 +65,7 @@ namespace Activities.QRGenerator
             {
                 // Failures never throw to the caller; they are only reported through Error, which
                 // stays unset on success.
-                Error = "ErrorMessage:" + ex.Message.ToString() + "\n\nErrorSource" + ex.Source;
+                Error = "ErrorMessage:" + ex.Message + "\n\nErrorSource" + ex.Source;
             }
         }
     }
